@@ -151,30 +151,42 @@ namespace DoorStation.Client
             // currentCameraItem is null only when Init found no camera.
             if (currentCameraItem != null)
             {
-                RecorderCommandService oService = new RecorderCommandService();
-                oService.Url = string.Format("http://{0}:{1}/RecorderCommandService/RecorderCommandService.asmx", currentCameraItem.FQID.ServerId.ServerHostname, currentCameraItem.FQID.ServerId.Serverport.ToString());
-                TimeDuration opentime = new TimeDuration();
-
-                // OpenTime is in seconds. For example, 5 becomes 5,000,000 microseconds. This is
-                // int arithmetic, so values above about 2147 seconds overflow.
-                opentime.MicroSeconds = DoorStationDefinition.OpenTime * 1000000;
-
-                try
-                {
-                    // If Init found no output channel 1, output is still Guid.Empty here. Every
-                    // exception is reported as a permission error.
-                    oService.OutputTrigger(loginSettings.Token, output, opentime);
-                }
-                catch
-                {
-                    MessageBox.Show("Permission Denied, Send AUX Command not allowed");
-                }
-                oService.Dispose();
+                TriggerOutput(currentCameraItem, loginSettings, output, DoorStationDefinition.OpenTime);
             }
             else
             {
                 MessageBox.Show("Failed to look up current camera.");
             }
+        }
+
+        /// <summary>
+        /// Triggers the output on the camera's recording server for the given seconds; also used
+        /// by DoorPop. Returns false when the trigger failed.
+        /// </summary>
+        internal static bool TriggerOutput(Item currentCameraItem, LoginSettings loginSettings, Guid output, int seconds)
+        {
+            RecorderCommandService oService = new RecorderCommandService();
+            oService.Url = string.Format("http://{0}:{1}/RecorderCommandService/RecorderCommandService.asmx", currentCameraItem.FQID.ServerId.ServerHostname, currentCameraItem.FQID.ServerId.Serverport.ToString());
+            TimeDuration opentime = new TimeDuration();
+
+            // The time is in seconds. For example, 5 becomes 5,000,000 microseconds. This is
+            // int arithmetic, so values above about 2147 seconds overflow.
+            opentime.MicroSeconds = seconds * 1000000;
+            bool triggered = false;
+
+            try
+            {
+                // If Init found no output channel 1, output is still Guid.Empty here. Every
+                // exception is reported as a permission error.
+                oService.OutputTrigger(loginSettings.Token, output, opentime);
+                triggered = true;
+            }
+            catch
+            {
+                MessageBox.Show("Permission Denied, Send AUX Command not allowed");
+            }
+            oService.Dispose();
+            return triggered;
         }
        
         /// <summary>
