@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Xml.Linq;
 
 using VideoOS.ConfigurationAPI;
@@ -25,7 +26,7 @@ namespace SmartClient
         private readonly Dictionary<string, ConfigurationItem> _items = new Dictionary<string, ConfigurationItem>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, List<ConfigurationItem>> _folders = new Dictionary<string, List<ConfigurationItem>>(StringComparer.OrdinalIgnoreCase);
         private string _token;
-        private ServiceHost _host;
+        private ServiceHost[] _hosts;
 
         public readonly List<Item> Cameras = new List<Item>();
 
@@ -47,8 +48,10 @@ namespace SmartClient
         {
             Site site = new Site();
             XElement root = XElement.Load(path);
-            ServerId server = new ServerId((string)root.Attribute("address"), (int)root.Attribute("port"));
-            Uri uri = new Uri(string.Format("http://{0}:{1}/", server.ServerHostname, server.Serverport));
+            string address = (string)root.Attribute("address");
+            // The items are held by the recording server; the login is the management server's.
+            ServerId server = new ServerId(address, (int)root.Attribute("recorderPort"));
+            Uri uri = new Uri(string.Format("http://{0}:{1}/", address, (int)root.Attribute("port")));
             site._token = (string)root.Attribute("token");
             Dictionary<Guid, string> names = new Dictionary<Guid, string>();
 
@@ -90,16 +93,31 @@ namespace SmartClient
             }
 
             LoginSettingsCache.AddLoginSettings(new LoginSettings(uri, new NetworkCredential((string)root.Attribute("user"), (string)root.Attribute("password")), true, site._token));
-            site._host = new ServiceHost(site, uri);
-            site._host.AddServiceEndpoint(typeof(IConfigurationService), new BasicHttpBinding(), "ManagementServer/ConfigurationApiService.svc");
-            site._host.AddServiceEndpoint(typeof(IRecorderCommandService), new BasicHttpBinding(), "RecorderCommandService/RecorderCommandService.asmx");
-            site._host.Open();
+            site._hosts = new[]
+            {
+                site.Open(uri, typeof(IConfigurationService), "ManagementServer/ConfigurationApiService.svc"),
+                site.Open(new Uri(string.Format("http://{0}:{1}/", address, server.Serverport)), typeof(IRecorderCommandService), "RecorderCommandService/RecorderCommandService.asmx")
+            };
             return site;
+        }
+
+        /// <summary>
+        /// Serves the contract at the address only: Exact, and no help page at the base address,
+        /// so that it listens on the site's own address, not on every interface.
+        /// </summary>
+        private ServiceHost Open(Uri baseAddress, Type contract, string address)
+        {
+            ServiceHost host = new ServiceHost(this, baseAddress);
+            host.AddServiceEndpoint(contract, new BasicHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact }, address);
+            host.Description.Behaviors.Find<ServiceDebugBehavior>().HttpHelpPageEnabled = false;
+            host.Open();
+            return host;
         }
 
         public void Stop()
         {
-            _host.Close();
+            foreach (ServiceHost host in _hosts)
+                host.Close();
         }
 
         public ConfigurationItem GetItem(string path)

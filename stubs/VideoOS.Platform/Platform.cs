@@ -305,11 +305,11 @@ namespace VideoOS.Platform.Login
         }
 
         /// <summary>
-        /// The login of the server that holds the item.
+        /// The login of the site that holds the item: one site a host.
         /// </summary>
         public static LoginSettings GetLoginSettings(FQID fqid)
         {
-            return _loginSettings.FirstOrDefault(l => l.Uri.Host == fqid.ServerId.ServerHostname && l.Uri.Port == fqid.ServerId.Serverport);
+            return _loginSettings.FirstOrDefault(l => l.Uri.Host == fqid.ServerId.ServerHostname);
         }
     }
 }
