@@ -176,8 +176,8 @@ namespace DoorStation.Client
 
             try
             {
-                // If Init found no output channel 1, output is still Guid.Empty here. Every
-                // exception is reported as a permission error.
+                // From the toolbar, output is still Guid.Empty here if Init found no output
+                // channel 1. Every exception is reported as a permission error.
                 oService.OutputTrigger(loginSettings.Token, output, opentime);
                 triggered = true;
             }
