@@ -73,13 +73,15 @@ namespace DoorStation.Background
         /// </summary>
         public void SetupClient()
         {
-            DoorStationDefinition.client = new DoorStation.Client.ConfigAPIClient();
-            DoorStationDefinition.client.BasicUser = loginSettings.IsBasicUser;
-            DoorStationDefinition.client.Username = loginSettings.NetworkCredential.UserName;
-            DoorStationDefinition.client.ServerAddress = loginSettings.Uri.DnsSafeHost;
-            DoorStationDefinition.client.Password = loginSettings.NetworkCredential.Password;
-            DoorStationDefinition.client.Serverport = loginSettings.Uri.Port;
-            DoorStationDefinition.client.Initialize();
+            // Built aside and stored only once set up, so a failure leaves no half-built client.
+            DoorStation.Client.ConfigAPIClient client = new DoorStation.Client.ConfigAPIClient();
+            client.BasicUser = loginSettings.IsBasicUser;
+            client.Username = loginSettings.NetworkCredential.UserName;
+            client.ServerAddress = loginSettings.Uri.DnsSafeHost;
+            client.Password = loginSettings.NetworkCredential.Password;
+            client.Serverport = loginSettings.Uri.Port;
+            client.Initialize();
+            DoorStationDefinition.client = client;
         }
 
         /// <summary>

@@ -83,13 +83,15 @@ namespace DoorStation.Client
                 // The first caller's server and credentials win.
                 if (DoorStationDefinition.client == null)
                 {
-                    DoorStationDefinition.client = new DoorStation.Client.ConfigAPIClient();
-                    DoorStationDefinition.client.BasicUser = this.loginSettings.IsBasicUser;
-                    DoorStationDefinition.client.Username = this.loginSettings.NetworkCredential.UserName;
-                    DoorStationDefinition.client.ServerAddress = this.loginSettings.Uri.DnsSafeHost;
-                    DoorStationDefinition.client.Password = this.loginSettings.NetworkCredential.Password;
-                    DoorStationDefinition.client.Serverport = this.loginSettings.Uri.Port;
-                    DoorStationDefinition.client.Initialize();
+                    // Built aside and stored only once set up, so a failure leaves no half-built client.
+                    DoorStation.Client.ConfigAPIClient client = new DoorStation.Client.ConfigAPIClient();
+                    client.BasicUser = this.loginSettings.IsBasicUser;
+                    client.Username = this.loginSettings.NetworkCredential.UserName;
+                    client.ServerAddress = this.loginSettings.Uri.DnsSafeHost;
+                    client.Password = this.loginSettings.NetworkCredential.Password;
+                    client.Serverport = this.loginSettings.Uri.Port;
+                    client.Initialize();
+                    DoorStationDefinition.client = client;
                 }
 
                 char[] delimiterChars = { '[', ']' };

@@ -92,6 +92,15 @@ namespace DoorStation.Tests
             List<Item> viewItems = window.GetChildren()[0].GetChildren();
             ViewItemToolbarPlugin toolbar = definition.ViewItemToolbarPlugins.Single();
 
+            // The first instance sits on a slot with no camera: it must leave no half-built
+            // shared client behind for the others.
+            DoorStationDefinition.client = null;
+            Item emptySlot = new Item(null, "Empty");
+            emptySlot.Properties["Index"] = viewItems.Count.ToString();
+            emptySlot.Properties["CurrentCameraId"] = Guid.Empty.ToString();
+            viewItems.Add(emptySlot);
+            toolbar.GenerateViewItemToolbarPluginInstance().Init(emptySlot, window);
+
             ViewItemToolbarPluginInstance a8004 = toolbar.GenerateViewItemToolbarPluginInstance();
             a8004.Init(viewItems[0], window);
             Assert.True(a8004.Visible);
