@@ -20,7 +20,7 @@ namespace DoorStation.Background
     /// </summary>
     public class DoorStationBackgroundPlugin : BackgroundPlugin
     {
-        private object _cameraListReceiver;
+        private object _newAlarmReceiver;
         private LoginSettings loginSettings;
         private System.Guid speaker = Guid.Empty;
         private System.Guid microphone = Guid.Empty;
@@ -47,7 +47,7 @@ namespace DoorStation.Background
         {
             // The receiver is kept so Close can unregister it; it only sees messages whose id is
             // "Server.NewAlarmIndication".
-            _cameraListReceiver = EnvironmentManager.Instance.RegisterReceiver(new MessageReceiver(CameraListReceiver), new MessageIdFilter("Server.NewAlarmIndication"));
+            _newAlarmReceiver = EnvironmentManager.Instance.RegisterReceiver(new MessageReceiver(NewAlarmReceiver), new MessageIdFilter("Server.NewAlarmIndication"));
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace DoorStation.Background
         /// </summary>
         public override void Close()
         {
-            EnvironmentManager.Instance.UnRegisterReceiver(_cameraListReceiver);
+            EnvironmentManager.Instance.UnRegisterReceiver(_newAlarmReceiver);
         }
 
 
@@ -157,7 +157,7 @@ namespace DoorStation.Background
         /// returns null. Any exception is written to the console and the alarm is dropped without
         /// showing anything.
         /// </summary>
-        private object CameraListReceiver(VideoOS.Platform.Messaging.Message message, FQID destination, FQID source)
+        private object NewAlarmReceiver(VideoOS.Platform.Messaging.Message message, FQID destination, FQID source)
         {
             Item item = null;
             System.Guid cameraId = System.Guid.Empty;
