@@ -18,10 +18,11 @@ using SmartClient;
 namespace DoorStation.Tests
 {
     /// <summary>
-    /// The plug-in's jobs, each through the plug-in as the operator client stand-in loads it, against
-    /// the server stand-ins serving stubs/SmartClient/site.xml.
+    /// The plug-in's options, toolbar button and alarm pop-up, each through the plug-in as the
+    /// operator client stand-in loads it, against the server stand-ins serving
+    /// stubs/SmartClient/site.xml.
     /// </summary>
-    public class JobTests : IDisposable
+    public class PluginTests : IDisposable
     {
         private static readonly Site site = StartSite();
         private static readonly Guid A8004Channel1 = new Guid("72f73faa-e603-407f-b746-1ddaeca0f79b");
